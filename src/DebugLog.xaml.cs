@@ -2,8 +2,8 @@ using Microsoft.Win32;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using KinectLibrary;
-using KinectLibrary.Debug;
+using SLA.KinectLibrary;
+using SLA.KinectLibrary.Debug;
 
 namespace SLA
 {

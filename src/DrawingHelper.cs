@@ -1,4 +1,4 @@
-using KinectLibrary;
+using SLA.KinectLibrary;
 using Microsoft.Kinect;
 using System;
 using System.Collections.Generic;
@@ -26,7 +26,7 @@ namespace SLA
         /// Redraws the canvas from scratch with one frame: torso and arm polylines, a dot per
         /// joint, and each found fingertip linked to whichever hand joint is nearer.
         /// </summary>
-        public static void DrawFrame(Frame frame, Canvas canvasFrame, DrawingType type)
+        public static void DrawFrame(KinectLibrary.Frame frame, Canvas canvasFrame, DrawingType type)
         {
             // Segments are computed before Clear so that drawing starts on an empty canvas.
             var torso = GetBodySegment(canvasFrame, frame.Joints, JointType.HipCenter, JointType.Spine, JointType.ShoulderCenter, JointType.Head);

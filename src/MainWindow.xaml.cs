@@ -586,6 +586,7 @@ namespace SLA
 				this.EnableSmoothing = true;
 				this.PreventHandInconsitencies = true;
 				this.SmoothingFactor = 0.47;
+				this.UpdateDepthDistaceThreshold = true;
 
 				lblDistancia.Text = "N/A";
 				lblMetros.Text = string.Empty;

@@ -1,5 +1,5 @@
-using KinectLibrary;
-using KinectLibrary.DTWGestureRecognition;
+using SLA.KinectLibrary;
+using SLA.KinectLibrary.DTWGestureRecognition;
 using Microsoft.Kinect;
 using System;
 using System.Collections.Generic;
@@ -48,7 +48,7 @@ namespace SLA
 
             for (int rep = 0; rep < r; rep++)
             {
-                foreach(Frame frame in gesture.Frames)
+                foreach(KinectLibrary.Frame frame in gesture.Frames)
                 {
                     DrawingHelper.DrawFrame(frame, canvas, DrawingType.SMALL);
                     // Each frame is shown for about 20 ms, followed by a 250 ms pause after each

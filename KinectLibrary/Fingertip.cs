@@ -1,0 +1,7 @@
+namespace SLA.KinectLibrary
+{
+	public class Fingertip
+	{
+		public Vector Position { get; set; }
+	}
+}

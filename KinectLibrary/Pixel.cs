@@ -1,0 +1,8 @@
+namespace SLA.KinectLibrary
+{
+	public enum Pixel
+	{
+		OutOfRange,
+		InRange
+	}
+}
