@@ -49,16 +49,11 @@ namespace SLA.KinectLibrary.Curves
 				Vector previous = new Vector(outline[(i - K + n) % n].X - point.X, outline[(i - K + n) % n].Y - point.Y, 0);
 				Vector next = new Vector(outline[(i + K) % n].X - point.X, outline[(i + K) % n].Y - point.Y, 0);
 
-				double cosine = (previous.X * next.X + previous.Y * next.Y) / (Length(previous) * Length(next));
+				double cosine = (previous.X * next.X + previous.Y * next.Y) / (MathHelper.GetDistance(previous.X, 0, previous.Y, 0) * MathHelper.GetDistance(next.X, 0, next.Y, 0));
 				double angle = Math.Acos(Math.Max(-1, Math.Min(1, cosine))) * 180 / Math.PI;
 				if (angle >= MinAngle && angle <= MaxAngle)
 					curves.Add(new CurvePoint { Point = point, PreviousVector = previous, NextVector = next });
 			}
-		}
-
-		private static double Length(Vector v)
-		{
-			return Math.Sqrt(v.X * v.X + v.Y * v.Y);
 		}
 	}
 }

@@ -52,11 +52,11 @@ namespace SLA.KinectLibrary.Fingers
 				return;
 
 			CurvePoint middle = run[run.Count / 2];
-			double previousLength = Math.Sqrt(middle.PreviousVector.X * middle.PreviousVector.X + middle.PreviousVector.Y * middle.PreviousVector.Y);
-			double nextLength = Math.Sqrt(middle.NextVector.X * middle.NextVector.X + middle.NextVector.Y * middle.NextVector.Y);
+			double previousLength = MathHelper.GetDistance(middle.PreviousVector.X, 0, middle.PreviousVector.Y, 0);
+			double nextLength = MathHelper.GetDistance(middle.NextVector.X, 0, middle.NextVector.Y, 0);
 			double bisectorX = middle.PreviousVector.X / previousLength + middle.NextVector.X / nextLength;
 			double bisectorY = middle.PreviousVector.Y / previousLength + middle.NextVector.Y / nextLength;
-			double bisectorLength = Math.Sqrt(bisectorX * bisectorX + bisectorY * bisectorY);
+			double bisectorLength = MathHelper.GetDistance(bisectorX, 0, bisectorY, 0);
 
 			Vector probe = new Vector(middle.Point.X - ProbeDistance * bisectorX / bisectorLength, middle.Point.Y - ProbeDistance * bisectorY / bisectorLength, 0);
 			if (!rangeFinder.PixelInRange(probe, width, height, pixels))
