@@ -54,12 +54,12 @@ namespace SLA
             }
 
             // Despite the variable names, these are the right hand and left hand joints. Each
-            // fingertip is measured against both.
+            // fingertip is measured against whichever of them the frame holds.
             var hip = frame.Joints.FirstOrDefault(j => j.JointType == JointType.HandRight);
-            Point ptHip = TransformPoint(canvasFrame, (int)hip.Position.X, (int)hip.Position.Y);
+            Point ptHip = (hip != null) ? TransformPoint(canvasFrame, (int)hip.Position.X, (int)hip.Position.Y) : new Point();
 
             var head = frame.Joints.FirstOrDefault(j => j.JointType == JointType.HandLeft);
-            Point ptHead = TransformPoint(canvasFrame, (int)head.Position.X, (int)head.Position.Y);
+            Point ptHead = (head != null) ? TransformPoint(canvasFrame, (int)head.Position.X, (int)head.Position.Y) : new Point();
 
             foreach (Hand h in frame.Hands)
             {
@@ -74,11 +74,14 @@ namespace SLA
                         double distHip = Double.PositiveInfinity;
                         double distHead = Double.PositiveInfinity;
 
-                        distHip = MathHelper.GetDistance(ptFinger.X, ptHip.X, ptFinger.Y, ptHip.Y);
-                        distHead = MathHelper.GetDistance(ptFinger.X, ptHead.X, ptFinger.Y, ptHead.Y);
+                        if (hip != null)
+                            distHip = MathHelper.GetDistance(ptFinger.X, ptHip.X, ptFinger.Y, ptHip.Y);
+                        if (head != null)
+                            distHead = MathHelper.GetDistance(ptFinger.X, ptHead.X, ptFinger.Y, ptHead.Y);
 
-                        // When both distances are equal, no connecting line is drawn and only the
-                        // fingertip dot appears.
+                        // An absent hand keeps an infinite distance and never wins. When both
+                        // distances are equal, no connecting line is drawn and only the fingertip
+                        // dot appears.
                         if (distHip < distHead)
                         {
                             canvasFrame.Children.Add(new Line()

@@ -665,13 +665,16 @@ namespace SLA
 		private void btnDebug_Click(object sender, RoutedEventArgs e)
 		{
 			// The debug window gets its own STA thread. Dispatcher.Run keeps that thread's message
-			// loop alive until its dispatcher shuts down.
+			// loop alive until its dispatcher shuts down, which closing the window does. As a
+			// background thread it never keeps the program alive.
 			debugThread = new Thread(() =>
 			{
 				DebugLog window = new DebugLog();
+				window.Closed += (s, args) => window.Dispatcher.InvokeShutdown();
 				window.Show();
 				System.Windows.Threading.Dispatcher.Run();
 			});
+			debugThread.IsBackground = true;
 			debugThread.SetApartmentState(ApartmentState.STA);
 			debugThread.Start();
 		}

@@ -71,12 +71,13 @@ namespace SLA
         /// <summary>
         /// Plays the typed words in order as many times as sdrGestos says. Words matching no
         /// gesture name are skipped silently, and matching uses the first gesture with an exactly
-        /// equal, case-sensitive name.
+        /// equal, case-sensitive name. Play stays disabled until the playback ends.
         /// </summary>
         private async void btnPlay_Click(object sender, RoutedEventArgs e)
         {
             if (gestures != null)
             {
+                btnPlay.IsEnabled = false;
                 // Splitting on single spaces means consecutive spaces produce extra empty entries.
                 string[] words = txtGestures.Text.Split(' ');
                 int r = Convert.ToInt32(Math.Ceiling(sdrGestos.Value));
@@ -91,6 +92,7 @@ namespace SLA
                         }
                     }
                 }
+                btnPlay.IsEnabled = true;
             }
         }
 
