@@ -53,13 +53,12 @@ namespace SLA
                 });
             }
 
-            // Despite the variable names, these are the right hand and left hand joints. Each
-            // fingertip is measured against whichever of them the frame holds.
-            var hip = frame.Joints.FirstOrDefault(j => j.JointType == JointType.HandRight);
-            Point ptHip = (hip != null) ? TransformPoint(canvasFrame, (int)hip.Position.X, (int)hip.Position.Y) : new Point();
+            // Each fingertip is measured against whichever hand joint the frame holds.
+            var rightHand = frame.Joints.FirstOrDefault(j => j.JointType == JointType.HandRight);
+            Point ptRightHand = (rightHand != null) ? TransformPoint(canvasFrame, (int)rightHand.Position.X, (int)rightHand.Position.Y) : new Point();
 
-            var head = frame.Joints.FirstOrDefault(j => j.JointType == JointType.HandLeft);
-            Point ptHead = (head != null) ? TransformPoint(canvasFrame, (int)head.Position.X, (int)head.Position.Y) : new Point();
+            var leftHand = frame.Joints.FirstOrDefault(j => j.JointType == JointType.HandLeft);
+            Point ptLeftHand = (leftHand != null) ? TransformPoint(canvasFrame, (int)leftHand.Position.X, (int)leftHand.Position.Y) : new Point();
 
             foreach (Hand h in frame.Hands)
             {
@@ -71,18 +70,18 @@ namespace SLA
                     {
                         Point ptFinger = DrawingHelper.TransformPoint(canvasFrame, (int)f.Position.X, (int)f.Position.Y);
 
-                        double distHip = Double.PositiveInfinity;
-                        double distHead = Double.PositiveInfinity;
+                        double distRightHand = Double.PositiveInfinity;
+                        double distLeftHand = Double.PositiveInfinity;
 
-                        if (hip != null)
-                            distHip = MathHelper.GetDistance(ptFinger.X, ptHip.X, ptFinger.Y, ptHip.Y);
-                        if (head != null)
-                            distHead = MathHelper.GetDistance(ptFinger.X, ptHead.X, ptFinger.Y, ptHead.Y);
+                        if (rightHand != null)
+                            distRightHand = MathHelper.GetDistance(ptFinger.X, ptRightHand.X, ptFinger.Y, ptRightHand.Y);
+                        if (leftHand != null)
+                            distLeftHand = MathHelper.GetDistance(ptFinger.X, ptLeftHand.X, ptFinger.Y, ptLeftHand.Y);
 
                         // An absent hand keeps an infinite distance and never wins. When both
                         // distances are equal, no connecting line is drawn and only the fingertip
                         // dot appears.
-                        if (distHip < distHead)
+                        if (distRightHand < distLeftHand)
                         {
                             canvasFrame.Children.Add(new Line()
                             {
@@ -90,10 +89,10 @@ namespace SLA
                                 StrokeThickness = 1,
                                 X1 = ptFinger.X,
                                 Y1 = ptFinger.Y,
-                                X2 = ptHip.X,
-                                Y2 = ptHip.Y
+                                X2 = ptRightHand.X,
+                                Y2 = ptRightHand.Y
                             });
-                        }else if (distHip > distHead)
+                        }else if (distRightHand > distLeftHand)
                         {
                             canvasFrame.Children.Add(new Line()
                             {
@@ -101,8 +100,8 @@ namespace SLA
                                 StrokeThickness = 1,
                                 X1 = ptFinger.X,
                                 Y1 = ptFinger.Y,
-                                X2 = ptHead.X,
-                                Y2 = ptHead.Y
+                                X2 = ptLeftHand.X,
+                                Y2 = ptLeftHand.Y
                             });
                         }
 
