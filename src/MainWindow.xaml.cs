@@ -194,19 +194,9 @@ namespace SLA
 
 		private Point GetDisplayPosition(Joint joint)
 		{
-			float depthX, depthY;
-			DepthImagePoint point = kinectDevice.Sensor.MapSkeletonPointToDepth(joint.Position, DepthImageFormat.Resolution320x240Fps30);
+			ColorImagePoint colorPoint = kinectDevice.Sensor.MapSkeletonPointToColor(joint.Position, ColorImageFormat.RgbResolution640x480Fps30);
 
-			depthX = point.X;
-			depthY = point.Y;
-
-			int colorX, colorY;
-			ColorImagePoint depthPoint = kinectDevice.Sensor.MapSkeletonPointToColor(joint.Position, ColorImageFormat.RgbResolution640x480Fps30);
-
-			colorX = depthPoint.X;
-			colorY = depthPoint.Y;
-
-			return DrawingHelper.TransformPoint(canvas, colorX, colorY);
+			return DrawingHelper.TransformPoint(canvas, colorPoint.X, colorPoint.Y);
 		}
 
 		/// <summary>

@@ -48,12 +48,6 @@ namespace Microsoft.Kinect
 		public float Z { get; set; }
 	}
 
-	public struct DepthImagePoint
-	{
-		public int X { get; set; }
-		public int Y { get; set; }
-	}
-
 	public struct ColorImagePoint
 	{
 		public int X { get; set; }
@@ -248,14 +242,6 @@ namespace Microsoft.Kinect
 		public void Stop()
 		{
 			IsRunning = false;
-		}
-
-		public DepthImagePoint MapSkeletonPointToDepth(SkeletonPoint skeletonPoint, DepthImageFormat depthImageFormat)
-		{
-			bool small = depthImageFormat == DepthImageFormat.Resolution320x240Fps30;
-			int x, y;
-			Project(skeletonPoint, small ? 285.7 : 571.4, small ? 320 : 640, small ? 240 : 480, out x, out y);
-			return new DepthImagePoint { X = x, Y = y };
 		}
 
 		public ColorImagePoint MapSkeletonPointToColor(SkeletonPoint skeletonPoint, ColorImageFormat colorImageFormat)
