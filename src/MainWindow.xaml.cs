@@ -373,7 +373,7 @@ namespace SLA
 			// stop done when the capture was started.
 			lblEstado.Text = "Gesto grabado";
 			ComboBoxItem selectedItem = cmbGestos.SelectedItem as ComboBoxItem;
-			recordedGesture.Name = selectedItem.Name.ToString();
+			recordedGesture.Name = selectedItem.Name;
 			recordedGesture.Speech = selectedItem.Tag.ToString();
 			gestureRecognition.StoreGesture(recordedGesture);
 			DrawGesture(recordedGesture);
@@ -478,7 +478,7 @@ namespace SLA
 			gestureRecognition.StartRecording();
 			frameCount = 0;
 			isCapturing = true;
-			lblEstado.Text = "Grabando gesto " + (cmbGestos.SelectedItem as ComboBoxItem).Name.ToString();
+			lblEstado.Text = "Grabando gesto " + (cmbGestos.SelectedItem as ComboBoxItem).Name;
 		}
 
 		private void btnGuardar_Click(object sender, RoutedEventArgs e)
@@ -735,7 +735,7 @@ namespace SLA
 			{
 				// Speech stays off while the play window is open. play_Closed turns it back on.
 				SpeechSpeaker.EnableSpeech = false;
-				PlayWindow window = new PlayWindow(kinectRegion.KinectSensor, gestureRecognition.Gestures, (cmbGestos.SelectedItem as ComboBoxItem).Name.ToString());
+				PlayWindow window = new PlayWindow(kinectRegion.KinectSensor, gestureRecognition.Gestures, (cmbGestos.SelectedItem as ComboBoxItem).Name);
 				window.Closed += play_Closed;
 				window.Show();
 			}
