@@ -28,29 +28,29 @@ namespace SLA
             Dispatcher.Invoke(
                 delegate
                 {
-                    var separator = value.Split('#');
+                    var parts = value.Split('#');
                     // Unknown keys match no case and are dropped. A known key must carry a '#', or
-                    // separator[1] does not exist.
-                    switch (separator[0])
+                    // parts[1] does not exist.
+                    switch (parts[0])
                     {
                         case "wordsLeft":
                             // Each entry is prepended, so the newest value is always on top.
-                            txtLog.Text = "Quedan " + separator[1] + " palabras para hablar\n" + txtLog.Text;
+                            txtLog.Text = "Quedan " + parts[1] + " palabras para hablar\n" + txtLog.Text;
                             break;
                         case "cost":
-                            txtLog.Text = separator[1] + " es el costo reconocido\n" + txtLog.Text;
+                            txtLog.Text = parts[1] + " es el costo reconocido\n" + txtLog.Text;
                             break;
                         case "skeletonDist":
-                            txtLog.Text = "Estas a " + separator[1] + " metros\n" + txtLog.Text;
+                            txtLog.Text = "Estas a " + parts[1] + " metros\n" + txtLog.Text;
                             break;
                         case "movement":
-                            txtLog.Text = separator[1] + " es el desfase\n" + txtLog.Text;
+                            txtLog.Text = parts[1] + " es el desfase\n" + txtLog.Text;
                             break;
                         case "horizontal":
-                            txtLog.Text = separator[1] + " desfase horizontal\n" + txtLog.Text;
+                            txtLog.Text = parts[1] + " desfase horizontal\n" + txtLog.Text;
                             break;
                         case "vertical":
-                            txtLog.Text = separator[1] + " desfase vertical\n" + txtLog.Text;
+                            txtLog.Text = parts[1] + " desfase vertical\n" + txtLog.Text;
                             break;
                     }
                 });
