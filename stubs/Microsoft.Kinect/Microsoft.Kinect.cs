@@ -12,8 +12,7 @@ namespace Microsoft.Kinect
 	public enum DepthImageFormat
 	{
 		Undefined,
-		Resolution640x480Fps30,
-		Resolution320x240Fps30
+		Resolution640x480Fps30
 	}
 
 	public enum ColorImageFormat
@@ -182,11 +181,11 @@ namespace Microsoft.Kinect
 
 	public class DepthImageStream
 	{
-		public DepthImageFormat Format { get; private set; }
-
+		/// <summary>
+		/// The stand-in plays 640x480 frames, the only format the program enables.
+		/// </summary>
 		public void Enable(DepthImageFormat format)
 		{
-			Format = format;
 		}
 	}
 
@@ -262,14 +261,13 @@ namespace Microsoft.Kinect
 
 		/// <summary>
 		/// Input side of the stand-in: raises DepthFrameReady with raw pixels (millimetres shifted
-		/// left by PlayerIndexBitmaskWidth) in the enabled format's size, only while started.
+		/// left by PlayerIndexBitmaskWidth) at 640x480, only while started.
 		/// </summary>
 		public void PlayDepthFrame(short[] rawPixels)
 		{
 			if (!IsRunning || DepthFrameReady == null)
 				return;
-			bool small = DepthStream.Format == DepthImageFormat.Resolution320x240Fps30;
-			DepthImageFrame frame = new DepthImageFrame(rawPixels, small ? 320 : 640, small ? 240 : 480);
+			DepthImageFrame frame = new DepthImageFrame(rawPixels, 640, 480);
 			DepthFrameReady(this, new DepthImageFrameReadyEventArgs(frame));
 		}
 
